@@ -7,8 +7,9 @@ using UnityEngine.UI;
 public class RateAppDialog : MonoBehaviour {
     /// <summary>
     /// One-shot flag: Init consumes it, so the dialog can appear at most once per time it is set.
+    /// Set once per app start, when the class is loaded.
     /// </summary>
-    private static bool _shouldShow;
+    private static bool _shouldShow = true;
 
     public float afterExitTimeLag = 5f;
     public bool isOpen { get { return gameObject.activeSelf; } }
