@@ -11,14 +11,16 @@ namespace UnityEngine {
     public class Object {
         public virtual string name { get; set; }
 
-        /// <summary>Calls OnDisable (when active) and OnDestroy on the object's components and its children's.</summary>
+        /// <summary>
+        /// Calls OnDisable (when active) and OnDestroy on a GameObject's components and its children's.
+        /// </summary>
         public static void Destroy(Object obj) {
-            var comps = obj is GameObject go ? go.ComponentsInChildren().ToList() : new List<Component> { (Component)obj };
+            var go = (GameObject)obj;
+            var comps = go.ComponentsInChildren().ToList();
             foreach (var c in comps.Where(c => c.gameObject.activeInHierarchy)) Engine.Send(c, "OnDisable");
             foreach (var c in comps.Where(c => c.awoken)) Engine.Send(c, "OnDestroy");
             foreach (var c in comps) Engine.Remove(c);
-            if (obj is GameObject g) g.transform.SetParent(null);
-            else ((Component)obj).gameObject.components.Remove((Component)obj);
+            go.transform.SetParent(null);
         }
     }
 

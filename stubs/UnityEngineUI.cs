@@ -27,8 +27,8 @@ namespace UnityEngine.UI {
     }
 
     public class Selectable : EventSystems.UIBehaviour {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+        public enum Transition { None, ColorTint }
+        protected enum SelectionState { Normal, Pressed, Disabled }
 
         private bool m_interactable = true;
         private bool m_pointerDown;
