@@ -142,5 +142,9 @@ public class SensorState : MonoBehaviour {
         }
 
         LibMFT.SensorStateEventHandler -= OnSensorState;
+        // undo the shift, so the next enable captures the original x again
+        var pos = m_trafo.anchoredPosition;
+        pos.x = m_posX0;
+        m_trafo.anchoredPosition = pos;
     }
 }

@@ -77,6 +77,9 @@ public class JobTests : SceneTest {
         Connect(1, "btle");
         Assert.Equal("btle", Scene.Shown(scene.sensors));
         Assert.Equal(-56f, scene.bar.GetComponent<RectTransform>().anchoredPosition.x);
+        scene.bar.gameObject.SetActive(false);
+        scene.bar.gameObject.SetActive(true);
+        Assert.Equal(-56f, scene.bar.GetComponent<RectTransform>().anchoredPosition.x);
     }
 
     [Fact]
