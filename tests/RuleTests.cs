@@ -6,7 +6,7 @@ using Xunit;
 using VColor = VendorColor.VColor;
 
 /// <summary>
-/// The rules the jobs rest on.
+/// The rules the features rest on.
 /// </summary>
 public class RuleTests : SceneTest {
     [Fact]

@@ -3,9 +3,9 @@ using Xunit;
 using VColor = VendorColor.VColor;
 
 /// <summary>
-/// One test a job.
+/// One test a feature.
 /// </summary>
-public class JobTests : SceneTest {
+public class FeatureTests : SceneTest {
     [Fact]
     public void VendorColorsByConnectedAndGivenVendor() {
         Connect(1);
